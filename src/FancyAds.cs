@@ -35,7 +35,7 @@ namespace Fancy.Mob{
                 throw new Exception("AdSlots is null!");
             }
 
-            if (adSlots.Provider == AdsProvider.None) {
+            if (adSlots.Provider == ProviderType.None) {
                 s_inited = true;
                 if (onInited != null) {
                     onInited();
@@ -185,7 +185,7 @@ namespace Fancy.Mob{
             s_bannerAd.OnAdShown = onAdDisplayed;
             s_bannerAd.OnAdFailed = onAdFailed;
 
-            s_bannerAd.Show(isAtBottom ? BannerAdPosition.BOTTOM : BannerAdPosition.TOP);
+            s_bannerAd.Show(isAtBottom ? BannerAdPosition.Bottom : BannerAdPosition.Top);
         }
 
         public static void HideBanner () {

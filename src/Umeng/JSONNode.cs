@@ -3,8 +3,360 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.Globalization;
+using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Umeng{
+    /// <summary>
+    /// Array and Object are also the tags that Serialize writes first; each leaf writes its own.
+    /// </summary>
+    public enum JSONNodeType
+    {
+        Array = 1,
+        Object = 2,
+        String = 3,
+        Number = 4,
+        Boolean = 5,
+        NullValue = 6,
+        None = 7,
+    }
+
+    #region JSONNode
+    /// <summary>
+    /// Base of every node. Only the containers hold children: on a leaf the indexers read null and
+    /// Add and Remove change nothing.
+    /// </summary>
+    public abstract class JSONNode
+    {
+        public abstract JSONNodeType Tag { get; }
+        public virtual bool IsArray { get { return false; } }
+        public virtual bool IsObject { get { return false; } }
+
+        public virtual JSONNode this[int aIndex] { get { return null; } set { } }
+        public virtual JSONNode this[string aKey] { get { return null; } set { } }
+        public virtual int Count { get { return 0; } }
+
+        public virtual void Add(string aKey, JSONNode aItem) { }
+        public virtual JSONNode Remove(string aKey) { return null; }
+        public virtual JSONNode Remove(int aIndex) { return null; }
+        public virtual JSONNode Remove(JSONNode aNode) { return null; }
+
+        public virtual IEnumerable<JSONNode> Children
+        {
+            get { yield break; }
+        }
+
+        /// <summary>
+        /// Indented text: each child on a line of its own, after aPrefix and one aIndent per level.
+        /// </summary>
+        internal virtual string ToString(string aIndent, string aPrefix)
+        {
+            return ToString();
+        }
+
+        public abstract void Serialize(BinaryWriter aWriter);
+
+        internal static string Escape(string aText)
+        {
+            var result = new StringBuilder();
+            foreach (char c in aText)
+            {
+                switch (c)
+                {
+                    case '\\': result.Append("\\\\"); break;
+                    case '\"': result.Append("\\\""); break;
+                    case '\n': result.Append("\\n"); break;
+                    case '\r': result.Append("\\r"); break;
+                    case '\t': result.Append("\\t"); break;
+                    case '\b': result.Append("\\b"); break;
+                    case '\f': result.Append("\\f"); break;
+                    default:
+                        if (c < ' ')
+                            result.Append("\\u").Append(((int)c).ToString("x4"));
+                        else
+                            result.Append(c);
+                        break;
+                }
+            }
+            return result.ToString();
+        }
+
+        private static readonly Regex s_Number = new Regex(@"\G-?(?:0|[1-9][0-9]*)(?:\.[0-9]+)?(?:[eE][+-]?[0-9]+)?");
+
+        /// <summary>
+        /// Reads one JSON value with only white space around it, and throws a FormatException on
+        /// text that is not JSON. A key given twice keeps its last value.
+        /// </summary>
+        public static JSONNode Parse(string aJSON)
+        {
+            int i = 0;
+            JSONNode result = ParseValue(aJSON, ref i);
+            if (Peek(aJSON, ref i) != '\0')
+                throw Error(i, "end of text expected");
+            return result;
+        }
+
+        private static JSONNode ParseValue(string aJSON, ref int i)
+        {
+            char c = Peek(aJSON, ref i);
+            if (c == '{' || c == '[')
+            {
+                JSONNode node = c == '{' ? (JSONNode)new JSONObject() : new JSONArray();
+                char close = c == '{' ? '}' : ']';
+                i++;
+                if (Peek(aJSON, ref i) == close)
+                {
+                    i++;
+                    return node;
+                }
+                while (true)
+                {
+                    string key = null;
+                    if (node.IsObject)
+                    {
+                        if (Peek(aJSON, ref i) != '"')
+                            throw Error(i, "key expected");
+                        i++;
+                        key = ParseString(aJSON, ref i);
+                        if (Peek(aJSON, ref i) != ':')
+                            throw Error(i, "':' expected");
+                        i++;
+                    }
+                    // On an array the key is ignored and the value appended.
+                    node[key] = ParseValue(aJSON, ref i);
+                    c = Peek(aJSON, ref i);
+                    i++;
+                    if (c == close)
+                        return node;
+                    if (c != ',')
+                        throw Error(i - 1, "',' or '" + close + "' expected");
+                }
+            }
+            if (c == '"')
+            {
+                i++;
+                return new JSONString(ParseString(aJSON, ref i));
+            }
+            Match number = s_Number.Match(aJSON, i);
+            if (number.Success)
+            {
+                i += number.Length;
+                return new JSONNumber(double.Parse(number.Value, CultureInfo.InvariantCulture));
+            }
+            if (string.CompareOrdinal(aJSON, i, "true", 0, 4) == 0)
+            {
+                i += 4;
+                return new JSONBool(true);
+            }
+            if (string.CompareOrdinal(aJSON, i, "false", 0, 5) == 0)
+            {
+                i += 5;
+                return new JSONBool(false);
+            }
+            if (string.CompareOrdinal(aJSON, i, "null", 0, 4) == 0)
+            {
+                i += 4;
+                return new JSONNull();
+            }
+            throw Error(i, "value expected");
+        }
+
+        /// <summary>
+        /// Reads the rest of a string whose opening quote is already passed, and its closing quote.
+        /// </summary>
+        private static string ParseString(string aJSON, ref int i)
+        {
+            var result = new StringBuilder();
+            while (true)
+            {
+                if (i >= aJSON.Length)
+                    throw Error(i, "unterminated string");
+                char c = aJSON[i++];
+                if (c == '"')
+                    return result.ToString();
+                if (c < ' ')
+                    throw Error(i - 1, "control character in string");
+                if (c != '\\')
+                {
+                    result.Append(c);
+                    continue;
+                }
+                c = i < aJSON.Length ? aJSON[i++] : '\0';
+                switch (c)
+                {
+                    case '"': case '\\': case '/': result.Append(c); break;
+                    case 'b': result.Append('\b'); break;
+                    case 'f': result.Append('\f'); break;
+                    case 'n': result.Append('\n'); break;
+                    case 'r': result.Append('\r'); break;
+                    case 't': result.Append('\t'); break;
+                    case 'u':
+                        ushort code;
+                        if (i + 4 > aJSON.Length || !ushort.TryParse(aJSON.Substring(i, 4), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out code))
+                            throw Error(i, "four hex digits expected");
+                        result.Append((char)code);
+                        i += 4;
+                        break;
+                    default:
+                        throw Error(i - 1, "bad escape");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Skips white space and gives the next character, or '\0' at the end of the text.
+        /// </summary>
+        private static char Peek(string aJSON, ref int i)
+        {
+            while (i < aJSON.Length && (aJSON[i] == ' ' || aJSON[i] == '\t' || aJSON[i] == '\n' || aJSON[i] == '\r'))
+                i++;
+            return i < aJSON.Length ? aJSON[i] : '\0';
+        }
+
+        private static FormatException Error(int aPosition, string aWhat)
+        {
+            return new FormatException("JSON Parse: " + aWhat + " at " + aPosition);
+        }
+    }
+    #endregion
+
+    #region Leaf nodes
+    public class JSONString : JSONNode
+    {
+        private string m_Data;
+
+        public JSONString(string aData)
+        {
+            m_Data = aData;
+        }
+
+        public override JSONNodeType Tag { get { return JSONNodeType.String; } }
+
+        public override string ToString()
+        {
+            return "\"" + Escape(m_Data) + "\"";
+        }
+
+        public override void Serialize(BinaryWriter aWriter)
+        {
+            aWriter.Write((byte)JSONNodeType.String);
+            aWriter.Write(m_Data);
+        }
+    }
+
+    public class JSONNumber : JSONNode
+    {
+        private double m_Data;
+
+        public JSONNumber(double aData)
+        {
+            m_Data = aData;
+        }
+
+        public override JSONNodeType Tag { get { return JSONNodeType.Number; } }
+
+        public override string ToString()
+        {
+            // "R" writes the shortest text that reads back as the same double.
+            return m_Data.ToString("R", CultureInfo.InvariantCulture);
+        }
+
+        public override void Serialize(BinaryWriter aWriter)
+        {
+            aWriter.Write((byte)JSONNodeType.Number);
+            aWriter.Write(m_Data);
+        }
+    }
+
+    public class JSONBool : JSONNode
+    {
+        private bool m_Data;
+
+        public JSONBool(bool aData)
+        {
+            m_Data = aData;
+        }
+
+        public override JSONNodeType Tag { get { return JSONNodeType.Boolean; } }
+
+        public override string ToString()
+        {
+            return m_Data ? "true" : "false";
+        }
+
+        public override void Serialize(BinaryWriter aWriter)
+        {
+            aWriter.Write((byte)JSONNodeType.Boolean);
+            aWriter.Write(m_Data);
+        }
+    }
+
+    public class JSONNull : JSONNode
+    {
+        public override JSONNodeType Tag { get { return JSONNodeType.NullValue; } }
+
+        public override string ToString()
+        {
+            return "null";
+        }
+
+        public override void Serialize(BinaryWriter aWriter)
+        {
+            aWriter.Write((byte)JSONNodeType.NullValue);
+        }
+    }
+
+    /// <summary>
+    /// Placeholder for a missing key or index, bound to its parent and that key (null for a place
+    /// in an array). It reads as null. The first node assigned into it makes an object (by key) or
+    /// an array (by index) that is added to the parent under that key; later ones go into the same.
+    /// </summary>
+    public class JSONLazyCreator : JSONNull
+    {
+        private JSONNode m_Node;
+        private string m_Key;
+        private JSONNode m_Made;
+
+        public JSONLazyCreator(JSONNode aNode) : this(aNode, null)
+        {
+        }
+
+        public JSONLazyCreator(JSONNode aNode, string aKey)
+        {
+            m_Node = aNode;
+            m_Key = aKey;
+        }
+
+        public override JSONNodeType Tag { get { return JSONNodeType.None; } }
+
+        public override JSONNode this[int aIndex]
+        {
+            get { return new JSONLazyCreator(this); }
+            set { this[null] = value; }
+        }
+
+        public override JSONNode this[string aKey]
+        {
+            get { return new JSONLazyCreator(this, aKey); }
+            set
+            {
+                if (m_Made == null)
+                {
+                    m_Made = aKey == null ? (JSONNode)new JSONArray() : new JSONObject();
+                    m_Node[m_Key] = m_Made;
+                }
+                m_Made[aKey] = value;
+            }
+        }
+
+        public override void Add(string aKey, JSONNode aItem)
+        {
+            this[aKey] = aItem;
+        }
+    }
+    #endregion
+
     #region JSONArray
     /// <summary>
     /// List-backed node. String keys are ignored here, so setting by key or Add with any key always

@@ -747,8 +747,8 @@ namespace Fancy.Mob.Internal.Ads
             _showLog = $"[FancyAds] Showing banner for ad id {_adId}";
             _isShownLog = $"[FancyAds] Banner ad for ad id {_adId} displayed";
             _hideLog = $"[FancyAds] Hiding banner for ad id {_adId}";
-            _clickLog = $"[FancyAds] Rewarded video for ad id {_adId} did get clicked";
-            _failLog = $"[FancyAds] Rewarded video for ad id {_adId} failed to load";
+            _clickLog = $"[FancyAds] Banner ad for ad id {_adId} did get clicked";
+            _failLog = $"[FancyAds] Banner for ad id {_adId} failed to load";
         }
 
         private void RegisterEvents()
