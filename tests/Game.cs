@@ -34,7 +34,7 @@ static class Game
     public static void Reset(string settings = Settings)
     {
         RunFrames(() => false, 0.2);
-        foreach (var type in new[] { typeof(FancyAds), typeof(FancyAnalytics), typeof(AdsEvents) })
+        foreach (var type in new[] { typeof(FancyAds), typeof(FancyAnalytics), typeof(AdsEvents), typeof(UnityThreadDispatcher) })
         {
             foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             {
