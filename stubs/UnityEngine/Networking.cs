@@ -47,7 +47,7 @@ namespace UnityEngine.Networking
                     }
                 }
             }
-            catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException)
+            catch (Exception e)
             {
                 isNetworkError = true;
                 error = e.Message;
