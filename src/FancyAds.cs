@@ -75,6 +75,7 @@ namespace Fancy.Mob{
                 s_splashAd = new SplashAd(s_nativeAds, splashAdId, adSlots.DontDisplaySplashOnFirstLaunch);
             }
 
+            s_inited = true;
             if (adSlots.UseConfigOnServer && AdsServerConfig.ShouldCheckServerConfig()) {
                 s_onInited = onInited;
                 FancyMobBehaviour.Instance.StartCoroutine(AdsServerConfig.CheckServerConfig(OnServerConfigResponse));
@@ -83,8 +84,6 @@ namespace Fancy.Mob{
                     onInited();
                 }
             }
-
-            s_inited = true;
         }
 
         public static bool IsEnabled(){

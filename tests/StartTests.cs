@@ -11,7 +11,7 @@ public class StartTests
     {
         Game.Reset();
         bool inited = false;
-        FancyMobBehaviour.Instance.InitAll(() => inited = true);
+        FancyMobBehaviour.Instance.InitAll(() => inited = FancyAds.IsInited());
 
         Assert.True(inited);
         Assert.True(FancyAds.IsInited());

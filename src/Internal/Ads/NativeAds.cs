@@ -103,7 +103,7 @@ namespace Fancy.Mob.Internal.Ads
         {
             Debug.Log(_loadingLog);
             _loaded = false;
-            _nativeAds.LoadRewardedVideoAd(_adId);
+            _nativeAds?.LoadRewardedVideoAd(_adId);
         }
 
         /// <summary>
@@ -182,14 +182,14 @@ namespace Fancy.Mob.Internal.Ads
         }
 
         /// <summary>
-        /// Expiry only reloads; with autoLoad off, _loaded stays true and IsLoaded can report an
-        /// expired ad.
+        /// An expired ad is no longer loaded; it is reloaded only with autoLoad on.
         /// </summary>
         private void OnRewardedVideoExpired(string adId)
         {
             if (_adId == adId)
             {
                 Debug.Log(_expireLog);
+                _loaded = false;
                 if (FancyAds.autoLoad)
                 {
                     LoadAd();
@@ -358,7 +358,7 @@ namespace Fancy.Mob.Internal.Ads
         {
             Debug.Log(_loadingLog);
             _loaded = false;
-            _nativeAds.LoadInterstitialAd(_adId);
+            _nativeAds?.LoadInterstitialAd(_adId);
         }
 
         /// <summary>
@@ -450,6 +450,7 @@ namespace Fancy.Mob.Internal.Ads
             if (_adId == adId)
             {
                 Debug.Log(_expireLog);
+                _loaded = false;
                 if (FancyAds.autoLoad)
                 {
                     LoadAd();
@@ -571,7 +572,7 @@ namespace Fancy.Mob.Internal.Ads
         {
             Debug.Log(_loadingLog);
             _loaded = false;
-            _nativeAds.LoadFullscreenVideoAd(_adId);
+            _nativeAds?.LoadFullscreenVideoAd(_adId);
         }
 
         private void Complete()
@@ -639,6 +640,7 @@ namespace Fancy.Mob.Internal.Ads
             if (_adId == adId)
             {
                 Debug.Log(_expireLog);
+                _loaded = false;
                 if (FancyAds.autoLoad)
                 {
                     LoadAd();
