@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 
 namespace Umeng{
     /// <summary>
-    /// Array and Object are also the tags that Serialize writes first; each leaf writes its own.
+    /// The values are also the tags that Serialize writes first.
     /// </summary>
     public enum JSONNodeType
     {
@@ -102,7 +102,7 @@ namespace Umeng{
             char c = Peek(aJSON, ref i);
             if (c == '{' || c == '[')
             {
-                JSONNode node = c == '{' ? (JSONNode)new JSONObject() : new JSONArray();
+                JSONNode node = c == '{' ? new JSONObject() : new JSONArray();
                 char close = c == '{' ? '}' : ']';
                 i++;
                 if (Peek(aJSON, ref i) == close)
@@ -343,7 +343,7 @@ namespace Umeng{
             {
                 if (m_Made == null)
                 {
-                    m_Made = aKey == null ? (JSONNode)new JSONArray() : new JSONObject();
+                    m_Made = aKey == null ? new JSONArray() : new JSONObject();
                     m_Node[m_Key] = m_Made;
                 }
                 m_Made[aKey] = value;
@@ -475,9 +475,9 @@ namespace Umeng{
 
         public override void Serialize(BinaryWriter aWriter)
         {
-            // Tag 1, then an Int32 count, then each child in list order. Readers must consume the
+            // The Array tag, then an Int32 count, then each child in list order. Readers must consume the
             // data in the same order.
-            aWriter.Write((byte)1);
+            aWriter.Write((byte)JSONNodeType.Array);
             aWriter.Write(m_List.Count);
             for(int i = 0; i < m_List.Count; i++)
             {
@@ -645,9 +645,9 @@ namespace Umeng{
 
         public override void Serialize(BinaryWriter aWriter)
         {
-            // Tag 2, then the count, then each key as a length-prefixed string followed by its
+            // The Object tag, then the count, then each key as a length-prefixed string followed by its
             // value.
-            aWriter.Write((byte)2);
+            aWriter.Write((byte)JSONNodeType.Object);
             aWriter.Write(m_Dict.Count);
             foreach(string K in m_Dict.Keys)
             {
