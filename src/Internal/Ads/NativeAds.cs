@@ -261,9 +261,6 @@ namespace Fancy.Mob.Internal.Ads
         WaitForSeconds _retryWait;
 
         Action _timeoutCheckAction;
-        /// <summary>
-        /// Also set again in the constructor; a readonly field may be assigned there too.
-        /// </summary>
         readonly WaitForSeconds _timeoutWait = new WaitForSeconds(5);
 
         string _loadingLog;
@@ -287,7 +284,6 @@ namespace Fancy.Mob.Internal.Ads
             _retryWait = new WaitForSeconds(3);
 
             _timeoutCheckAction = ShowTimeoutCheck;
-            _timeoutWait = new WaitForSeconds(5);
 
             CacheLogs();
             RegisterEvents();
