@@ -1,5 +1,5 @@
 // The host's part and a game's start. As Unity would, it runs the stand-in engine's frames; as a
-// game script would, it starts the plug-in and uses each job once, printing every callback.
+// game script would, it starts the plug-in and makes each call once, printing every callback.
 using System;
 using System.Threading;
 using Fancy.Mob;
@@ -10,18 +10,18 @@ static class Program
 {
     static void Main()
     {
-        Job("InitAll", done => FancyMobBehaviour.Instance.InitAll(done));
+        Call("InitAll", done => FancyMobBehaviour.Instance.InitAll(done));
         Console.WriteLine("[Example] FancyAds.IsEnabled(): " + FancyAds.IsEnabled());
 
         FancyAnalytics.OnGameStarted("level-1");
         if (FancyAds.IsEnabled())
         {
-            Job("Splash", done => FancyAds.ShowSplash(done, true));
+            Call("Splash", done => FancyAds.ShowSplash(done, true));
             RunFrames(() => FancyAds.IsRewardedVideoAvailable(0) && FancyAds.IsInterstitialAvailable() && FancyAds.IsFullscreenVideoAvailable());
-            Job("Rewarded video 0", done => FancyAds.ShowRewardedVideo(0, rewarded => { Console.WriteLine("[Example] rewarded: " + rewarded); done(); }));
-            Job("Interstitial", done => FancyAds.ShowInterstitial(done));
-            Job("Fullscreen video", done => FancyAds.ShowFullscreenVideo(done));
-            Job("Banner at the bottom", done => FancyAds.ShowBanner(true, done, () => { Console.WriteLine("[Example] banner failed"); done(); }));
+            Call("Rewarded video 0", done => FancyAds.ShowRewardedVideo(0, rewarded => { Console.WriteLine("[Example] rewarded: " + rewarded); done(); }));
+            Call("Interstitial", done => FancyAds.ShowInterstitial(done));
+            Call("Fullscreen video", done => FancyAds.ShowFullscreenVideo(done));
+            Call("Banner at the bottom", done => FancyAds.ShowBanner(true, done, () => { Console.WriteLine("[Example] banner failed"); done(); }));
             FancyAds.HideBanner();
         }
         else
@@ -32,8 +32,8 @@ static class Program
         FancyAnalytics.TrackCustomEvent("example_finished", "level-1");
     }
 
-    /// <summary>Starts a job, then runs frames until its callback comes.</summary>
-    static void Job(string name, Action<Action> start)
+    /// <summary>Starts a call, then runs frames until its callback comes.</summary>
+    static void Call(string name, Action<Action> start)
     {
         bool done = false;
         start(() => done = true);
